@@ -86,7 +86,7 @@ namespace BasicImageFormat
         {
             try
             {
-                Bitmap bmp = new Bitmap(path);
+                Bitmap bmp = new Bitmap(System.IO.Path.GetFullPath(path));
 
                 //セルにあわせてビットマップのサイズを計算する
                 int stretchW = cellWidth * 1000 / bmp.Width;
@@ -253,7 +253,7 @@ namespace BasicImageFormat
 
             try
             {
-                Bitmap bmp = new Bitmap(path);
+                Bitmap bmp = new Bitmap(System.IO.Path.GetFullPath(path));
 
                 // An animated bitmap is handed to AnimatedImage, which then owns it. A still one
                 // goes into Image, and the picture box holds it until StopPreview or

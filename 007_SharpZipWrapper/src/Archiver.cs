@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 
 
@@ -75,7 +75,7 @@ namespace SharpZipWrapper
                             size = fileStream.Read(data, 0, data.Length);
                             // The final read returns zero, and updating with zero bytes leaves the
                             // checksum unchanged.
-                            zipCrc32.Update(data, 0, size);
+                            zipCrc32.Update(new ArraySegment<byte>(data, 0, size));
                         }
                         while (size > 0);
                     }
@@ -159,7 +159,7 @@ namespace SharpZipWrapper
                     do
                     {
                         size = fileStream.Read(data, 0, data.Length);
-                        crc.Update(data, 0, size);
+                        crc.Update(new ArraySegment<byte>(data, 0, size));
                     }
                     while (size > 0);
                 }
