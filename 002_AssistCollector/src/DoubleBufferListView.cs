@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using SyrirelACPlugin;
+using Win32Wrappers;
 
 namespace AssistCollector
 {
@@ -316,7 +316,7 @@ namespace AssistCollector
         {
             switch (m.Msg)
             {
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_KEYDOWN:
+                case Win32Wrappers.Win32.WM_KEYDOWN:
                     // Arrow keys are handled here and never reach the base ListView, so its own
                     // focus and selection logic cannot override SelectedFileIndex.
                     if (this.keyDown(m)) return;
@@ -324,11 +324,11 @@ namespace AssistCollector
                     // handling so the native ListView cannot start its own range selection.
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) return;
                     break;
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_KEYUP:
+                case Win32Wrappers.Win32.WM_KEYUP:
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) return;
                     break;
 
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_LBUTTONDOWN:
+                case Win32Wrappers.Win32.WM_LBUTTONDOWN:
                     // Click selection runs before the drag check; with Shift held the drag start
                     // is skipped and only the range selection from LButtonDown applies.
                     this.LButtonDown(m);
@@ -338,18 +338,18 @@ namespace AssistCollector
                     this.OnMouseDown2(new MouseEventArgs(MouseButtons.Left, 1, (int)m.LParam & 0xFFFF, ((int)m.LParam >> 16) & 0xFFFF, 0));
                     break;
 
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_LBUTTONUP:
+                case Win32Wrappers.Win32.WM_LBUTTONUP:
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) return;
                     this.OnMouseUp2(new MouseEventArgs(MouseButtons.Left, 1, (int)m.LParam & 0xFFFF, ((int)m.LParam >> 16) & 0xFFFF, 0));
                     break;
 
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_RBUTTONDOWN:
+                case Win32Wrappers.Win32.WM_RBUTTONDOWN:
                     this.RButtonDown(m);
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) return;
                     this.OnMouseDown2(new MouseEventArgs(MouseButtons.Right, 1, (int)m.LParam & 0xFFFF, ((int)m.LParam >> 16) & 0xFFFF, 0));
                     break;
 
-                case SyrirelACPlugin.PInvokes.Win32Lib.WM_RBUTTONUP:
+                case Win32Wrappers.Win32.WM_RBUTTONUP:
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) return;
                     this.OnMouseUp2(new MouseEventArgs(MouseButtons.Right, 1, (int)m.LParam & 0xFFFF, ((int)m.LParam >> 16) & 0xFFFF, 0));
                     break;

@@ -406,7 +406,7 @@ namespace AssistCollector
         {
             if (CurrentFileChanged != null)
             {
-                ACViewEventArgs arg = dgv.CurrentRow != null ? new ACViewEventArgs(dgv.CurrentRow.Index, dgv) : new ACViewEventArgs(-1, null);
+                ACViewEventArgs arg = dgv.CurrentRow != null ? new ACViewEventArgs(dgv.CurrentRow.Index, dgv) : new ACViewEventArgs(-1, (DataGridView)null);
                 CurrentFileChanged(this, arg);
             }
         }

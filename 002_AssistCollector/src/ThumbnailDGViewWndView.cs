@@ -104,7 +104,8 @@ namespace AssistCollector
       this.ResumeLayout(false);
 
       //デフォルトスタイルから画像を削除
-      ((Bitmap)this.dgv.Columns["clmThumbnail"].DefaultCellStyle.NullValue).Dispose();
+      if (this.dgv.Columns["clmThumbnail"].DefaultCellStyle.NullValue is Image)
+        ((Bitmap)this.dgv.Columns["clmThumbnail"].DefaultCellStyle.NullValue).Dispose();
       this.dgv.Columns["clmThumbnail"].DefaultCellStyle.NullValue = null;
       //表示行数の自動調節を適用
       this.dgv.RowTemplate.Height = ResMgr.ThumbnailHeight;

@@ -450,7 +450,7 @@ namespace AssistCollector
                 }
             }
             catch (Exception ex) {
-                ACFileIO.WriteException(ex);
+                ACFileIO.WriteException(ex, "");
                 MessageBox.Show(ex.Message, ex.Source, MessageBoxButtons.OK);
             }
         }
@@ -602,7 +602,7 @@ namespace AssistCollector
                 e.DrawDefault = false;
             }
             catch (Exception ex) {
-                ACFileIO.WriteException(ex);
+                ACFileIO.WriteException(ex, "");
                 MessageBox.Show(ex.Message, ex.Source, MessageBoxButtons.OK);
             }
         }
@@ -654,7 +654,7 @@ namespace AssistCollector
                 }
             }
             catch (Exception ex) {
-                ACFileIO.WriteException(ex);
+                ACFileIO.WriteException(ex, "");
                 MessageBox.Show(ex.Message, ex.Source, MessageBoxButtons.OK);
             } finally {
                 timer.Start();
@@ -684,7 +684,7 @@ namespace AssistCollector
                 }
             }
             catch (Exception ex) {
-                ACFileIO.WriteException(ex);
+                ACFileIO.WriteException(ex, "");
                 MessageBox.Show(ex.Message, ex.Source, MessageBoxButtons.OK);
             }
         }
