@@ -156,7 +156,7 @@ namespace AssistCollector
 					thumbnailName = null;
 				}
 
-                thumbnail.Save(thumbnailPath, ImageFormat.Jpeg);
+                thumbnail.Save(System.IO.Path.GetFullPath(thumbnailPath), ImageFormat.Jpeg);
 
 				thumbnailName = name;
             }
@@ -184,7 +184,7 @@ namespace AssistCollector
 					return null;
                 }
 
-				Bitmap img = new Bitmap(thumbnailPath);
+				Bitmap img = new Bitmap(System.IO.Path.GetFullPath(thumbnailPath));
 				return img;
             }
             catch (Exception ex)

@@ -1958,7 +1958,11 @@ namespace AssistCollector
                 {
                     openFileDialog.InitialDirectory = ResMgr.FileAddInitialDirectory;
                 }
-                if (DialogResult.OK != openFileDialog.ShowDialog())
+                // Under Mono the dialog is a managed form, so the filter would take its keys.
+                Application.RemoveMessageFilter(this);
+                DialogResult result = openFileDialog.ShowDialog();
+                Application.AddMessageFilter(this);
+                if (DialogResult.OK != result)
                 {
                     return;
                 }
@@ -1987,7 +1991,11 @@ namespace AssistCollector
                 {
                     folderBrowserDialog.SelectedPath = ResMgr.FolderAddInitialDirectory;                    
                 }
-                if (DialogResult.OK != folderBrowserDialog.ShowDialog())
+                // Under Mono the dialog is a managed form, so the filter would take its keys.
+                Application.RemoveMessageFilter(this);
+                DialogResult result = folderBrowserDialog.ShowDialog();
+                Application.AddMessageFilter(this);
+                if (DialogResult.OK != result)
                 {
                     return;
                 }
