@@ -437,7 +437,9 @@ namespace AssistCollector
             {                
                 case Win32.WM_KEYDOWN:
                     IntPtr hwnd = m.HWnd;
-                    if (!hwnd.Equals(mainHWnd))
+                    // Under Mono dialogs and message boxes are managed forms too: their keys and
+                    // wheel turns stay with them.
+                    if (!hwnd.Equals(mainHWnd) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(mainHWnd, m.Msg, m.WParam, m.LParam);
@@ -445,7 +447,7 @@ namespace AssistCollector
                     }
                     break;
                 case WM_MOUSEWHEEL:
-                    if (!m.HWnd.Equals(mainHWnd))
+                    if (!m.HWnd.Equals(mainHWnd) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(mainHWnd, m.Msg, m.WParam, m.LParam);
@@ -1958,11 +1960,7 @@ namespace AssistCollector
                 {
                     openFileDialog.InitialDirectory = ResMgr.FileAddInitialDirectory;
                 }
-                // Under Mono the dialog is a managed form, so the filter would take its keys.
-                Application.RemoveMessageFilter(this);
-                DialogResult result = openFileDialog.ShowDialog();
-                Application.AddMessageFilter(this);
-                if (DialogResult.OK != result)
+                if (DialogResult.OK != openFileDialog.ShowDialog())
                 {
                     return;
                 }
@@ -1991,11 +1989,7 @@ namespace AssistCollector
                 {
                     folderBrowserDialog.SelectedPath = ResMgr.FolderAddInitialDirectory;                    
                 }
-                // Under Mono the dialog is a managed form, so the filter would take its keys.
-                Application.RemoveMessageFilter(this);
-                DialogResult result = folderBrowserDialog.ShowDialog();
-                Application.AddMessageFilter(this);
-                if (DialogResult.OK != result)
+                if (DialogResult.OK != folderBrowserDialog.ShowDialog())
                 {
                     return;
                 }
@@ -3380,7 +3374,7 @@ namespace AssistCollector
         /// </summary>
         private void ACFileInfoBindingSource_ListChanged(object sender, ListChangedEventArgs e)
         {
-            int n = (ACFileInfoBindingSource.Current == null) ? 0 : ACFileInfoBindingSource.IndexOf(ACFileInfoBindingSource.Current) + 1;
+            int n = ACFileInfoBindingSource.Position + 1;
             lblCnt.Text = n.ToString() + "/" + ACFileInfoBindingSource.Count.ToString();
         }
         #endregion

@@ -369,7 +369,9 @@ namespace AssistCollector
                 // 通常文字
                 case WM_KEYDOWN:
                     IntPtr msgHandle = m.HWnd;
-                    if (!msgHandle.Equals(prcHandle))
+                    // Under Mono dialogs and message boxes are managed forms too: their keys and
+                    // wheel turns stay with them.
+                    if (!msgHandle.Equals(prcHandle) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(prcHandle, m.Msg ,m.WParam ,m.LParam);
@@ -378,7 +380,7 @@ namespace AssistCollector
                     break;
                 // マウスホイール
                 case WM_MOUSEWHEEL:
-                    if (!m.HWnd.Equals(prcHandle))
+                    if (!m.HWnd.Equals(prcHandle) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(prcHandle, m.Msg ,m.WParam ,m.LParam);
