@@ -266,7 +266,7 @@ namespace AssistCollector
           clearThumbnail((DataGridViewImageCell)row.Cells["clmThumbnail"]);
           // The thumbnail image is released before the row is removed, while the cell can still be
           // reached.
-          this.dgv.Rows.Remove(row);
+          this.ACFileInfoBindingSource.Remove(info);
           //削除フラグがオンで、ファイルが存在するなら削除
           if (deleteFile && System.IO.File.Exists(info.Path))
             Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(info.Path, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AssistCollector.Tests
+{
+    public class ViewTests : IDisposable
+    {
+        readonly string dir = TestFiles.NewDirectory();
+
+        public ViewTests()
+        {
+            ResMgr.ThumbnailFolder = Path.Combine(dir, "thumbs");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void GridAndThumbnailListRemoveTheSelectedFilesAndKeepTheCurrentIndex()
+        {
+            foreach (bool grid in new[] { true, false })
+            {
+                ACFileInfoList list = new ACFileInfoList();
+                for (int i = 0; i < 4; ++i)
+                {
+                    list.Add(TestFiles.Entry(TestFiles.Write(dir, grid + "f" + i + ".txt", "x")));
+                }
+                ACFileInfo[] before = list.ToArray();
+                BindingSource source = new BindingSource();
+                source.DataSource = list;
+                using (Form form = new Form())
+                {
+                    IACMainView view = grid ? (IACMainView)new ThumbnailDGViewWndMain(source) : new ThumbnailListView(source);
+                    ((Control)view).Dock = DockStyle.Fill;
+                    form.Controls.Add((Control)view);
+                    form.Show();
+                    view.Activate();
+
+                    view.CurrentFileIndex = 1;
+                    Assert.Equal(1, view.SelectedFileCount);
+                    Assert.Same(before[1], view.GetSelectedACFileInfoList().Single());
+                    view.RemoveSelectedFiles(true);
+                    Assert.Equal(new[] { before[0], before[2], before[3] }, list);
+                    Assert.False(File.Exists(before[1].Path));
+
+                    view.RemoveFiles(2, 9, false);
+                    Assert.Equal(new[] { before[0], before[2] }, list);
+                    Assert.True(File.Exists(before[3].Path));
+
+                    view.CurrentFileIndex = 1;
+                    Assert.Equal(1, view.CurrentFileIndex);
+                    Assert.Equal(2, view.FileCount);
+                    ((IDisposable)view).Dispose();
+                }
+            }
+        }
+    }
+}
