@@ -1127,7 +1127,7 @@ namespace AssistCollector
         private void ACFileInfoBindingSource_ListChanged(object sender, ListChangedEventArgs e)
         {
             // カウンタと全件数の更新
-            int newIndex = (ACFileInfoBindingSource.Current == null) ? 0 : ACFileInfoBindingSource.IndexOf(ACFileInfoBindingSource.Current) + 1;
+            int newIndex = ACFileInfoBindingSource.Position + 1;
             lblCnt.Text = newIndex.ToString() + "/" + ACFileInfoBindingSource.Count.ToString();
         }
 
