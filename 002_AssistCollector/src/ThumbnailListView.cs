@@ -507,7 +507,8 @@ namespace AssistCollector
                     // 選択状態を設定
                     e.Item.Selected = true;
                 }
-                else {
+                // Under Mono an item that is not selected cannot be deselected again (it throws).
+                else if (e.Item.Selected) {
                     e.Item.Selected = false;
                 }
 
