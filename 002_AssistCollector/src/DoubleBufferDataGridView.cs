@@ -10,6 +10,20 @@ namespace AssistCollector {
         public DoubleBufferDataGridView() {
             this.DoubleBuffered = true;
         }
+        /// <summary>
+        /// Mono's DataGridView never raises CellContextMenuStripNeeded, so there a right click on a
+        /// cell asks for its menu as .NET does and shows it.
+        /// </summary>
+        protected override void OnCellMouseClick(DataGridViewCellMouseEventArgs e) {
+            base.OnCellMouseClick(e);
+            if (System.Type.GetType("Mono.Runtime") != null && MouseButtons.Right == e.Button && 0 <= e.RowIndex && 0 <= e.ColumnIndex) {
+                DataGridViewCellContextMenuStripNeededEventArgs args = new DataGridViewCellContextMenuStripNeededEventArgs(e.ColumnIndex, e.RowIndex);
+                OnCellContextMenuStripNeeded(args);
+                if (args.ContextMenuStrip != null) {
+                    args.ContextMenuStrip.Show(this, PointToClient(Cursor.Position));
+                }
+            }
+        }
     }
 }
 /*
