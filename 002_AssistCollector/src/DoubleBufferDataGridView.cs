@@ -11,6 +11,16 @@ namespace AssistCollector {
             this.DoubleBuffered = true;
         }
         /// <summary>
+        /// .NET's DataGridView passes over a paint that fails, such as a thumbnail disposed while
+        /// its cell shows it; Mono's would cross out the whole grid for good.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e) {
+            try {
+                base.OnPaint(e);
+            } catch (System.ArgumentException) {
+            }
+        }
+        /// <summary>
         /// Mono's DataGridView never raises CellContextMenuStripNeeded, so there a right click on a
         /// cell asks for its menu as .NET does and shows it.
         /// </summary>
