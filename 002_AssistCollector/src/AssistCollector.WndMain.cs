@@ -2867,7 +2867,7 @@ namespace AssistCollector
         {
             try
             {
-                switch (e.KeyValue)
+                switch ((int)e.KeyCode)
                 {
                     // A single selection is deleted synchronously. Two or more go to the
                     // background job.

@@ -11,13 +11,25 @@ namespace AssistCollector {
             this.DoubleBuffered = true;
         }
         /// <summary>
-        /// .NET's DataGridView passes over a paint that fails, such as a thumbnail disposed while
-        /// its cell shows it; Mono's would cross out the whole grid for good.
+        /// A thumbnail can be disposed while its cell shows it (the entry made it anew); Mono's
+        /// grid then fails to paint and crosses itself out for good. Such cells are emptied, so
+        /// that they are filled again, and the grid is painted anew.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e) {
             try {
                 base.OnPaint(e);
             } catch (System.ArgumentException) {
+                foreach (DataGridViewRow row in Rows) {
+                    foreach (DataGridViewCell cell in row.Cells) {
+                        System.Drawing.Image image = cell.Value as System.Drawing.Image;
+                        try {
+                            if (image != null && image.Width < 0) { }
+                        } catch (System.ArgumentException) {
+                            cell.Value = null;
+                        }
+                    }
+                }
+                Invalidate();
             }
         }
         /// <summary>

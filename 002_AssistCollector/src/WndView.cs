@@ -1076,7 +1076,7 @@ namespace AssistCollector
             try
             {
                 // Enterキー
-                if (Keys.Enter == (Keys)e.KeyValue)
+                if (Keys.Enter == e.KeyCode)
                 {
                     if (null != currentACFileInfo)
                     {
@@ -1090,7 +1090,7 @@ namespace AssistCollector
                     }
                 }
                 // Ctrl + a 全選択
-                else if (Keys.A == (Keys)e.KeyValue)
+                else if (Keys.A == e.KeyCode)
                 {
                     if (e.Control)
                     {
@@ -1103,7 +1103,7 @@ namespace AssistCollector
                     }
                 }
                 // Ctrl + c クリップボードにコピー
-                else if (Keys.C == (Keys)e.KeyValue)
+                else if (Keys.C == e.KeyCode)
                 {
                     if (e.Control)
                     {
@@ -1112,7 +1112,7 @@ namespace AssistCollector
                     }
                 }
                 // Escキー
-                else if (Keys.Escape == (Keys)e.KeyValue)
+                else if (Keys.Escape == e.KeyCode)
                 {
                     Close();
                 }
