@@ -366,6 +366,28 @@ namespace AssistCollector
         }
 
         /// <summary>
+        /// Mono's ListView takes the mouse in an inner window of its own and only hands the events
+        /// on, so the button messages never reach WndProc; there the same handling runs from the
+        /// events.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (null == Type.GetType("Mono.Runtime")) return;
+            Message m = Message.Create(this.Handle, 0, IntPtr.Zero, (IntPtr)((e.Y << 16) | (e.X & 0xFFFF)));
+            if (MouseButtons.Left == e.Button) this.LButtonDown(m);
+            else if (MouseButtons.Right == e.Button) this.RButtonDown(m);
+            else return;
+            if ((Control.ModifierKeys & Keys.Shift) != Keys.Shift) this.OnMouseDown2(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (null != Type.GetType("Mono.Runtime") && (Control.ModifierKeys & Keys.Shift) != Keys.Shift) this.OnMouseUp2(e);
+        }
+
+        /// <summary>
         /// 右クリック時呼ばれる
         /// </summary>
         /// <param name="m"></param>

@@ -505,9 +505,11 @@ namespace AssistCollector
                 // 選択されているか
                 if (0 <= lv.SelectedFileIndex.IndexOf(e.ItemIndex)) {
                     // 選択状態を設定
-                    e.Item.Selected = true;
+                    // Under Mono the state is set only when it changes: setting it redraws the
+                    // item, which would draw again without end, and deselecting an item that is
+                    // not selected throws.
+                    if (!e.Item.Selected) e.Item.Selected = true;
                 }
-                // Under Mono an item that is not selected cannot be deselected again (it throws).
                 else if (e.Item.Selected) {
                     e.Item.Selected = false;
                 }
