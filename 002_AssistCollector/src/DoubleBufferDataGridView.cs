@@ -22,8 +22,12 @@ namespace AssistCollector {
                 foreach (DataGridViewRow row in Rows) {
                     foreach (DataGridViewCell cell in row.Cells) {
                         System.Drawing.Image image = cell.Value as System.Drawing.Image;
+                        if (image == null) {
+                            continue;
+                        }
                         try {
-                            if (image != null && image.Width < 0) { }
+                            // A disposed image has no size any more.
+                            int width = image.Width;
                         } catch (System.ArgumentException) {
                             cell.Value = null;
                         }
