@@ -128,8 +128,9 @@ namespace AssistCollector.Tests
                 Assert.False(basic.IsThumbnailGeneratedAsync(".png"));
 
                 basic.AddPreviewInstance();
-                basic.BeginPreview(TestFiles.Image(dir, "wide.png", 40, 20, Color.Red), ".png");
+                basic.BeginPreview(TestFiles.Image(dir, "wide.jpg", 200, 100, Color.Red), ".jpg");
                 PictureBox box = TestFiles.Find<PictureBox>(window.PreviewPanel);
+                Application.DoEvents();
                 foreach (Control c in window.PreviewPanel.Controls)
                 {
                     if (c.Text == "右回転")
@@ -137,8 +138,8 @@ namespace AssistCollector.Tests
                         ((Button)c).PerformClick();
                     }
                 }
-                Assert.Equal(new Size(20, 40), box.Image.Size);
-                basic.ClickEnterOnList("", ".png");
+                Assert.Equal(new Size(100, 200), box.Image.Size);
+                basic.ClickEnterOnList("", ".jpg");
                 Assert.Equal(1, window.SizeChanges);
                 basic.RemovePreviewInstance();
             }

@@ -33,7 +33,7 @@ namespace AssistCollector.Tests
                 {
                     g.Clear(color);
                 }
-                bmp.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+                bmp.Save(path, name.EndsWith(".jpg") ? System.Drawing.Imaging.ImageFormat.Jpeg : System.Drawing.Imaging.ImageFormat.Png);
             }
             return path;
         }

@@ -205,12 +205,15 @@ namespace BasicImageFormat
         {
             try
             {
-                // The bitmap is rotated in place. For an animated preview the frames are drawn in
-                // Paint and Image is not set, so this path ends in the catch and is only logged.
-                Bitmap img = (Bitmap)pictureBox.Image;
+                // A copy of the shown bitmap is rotated, because libgdiplus fails on rotating the
+                // one being shown. For an animated preview the frames are drawn in Paint and Image
+                // is not set, so this path ends in the catch and is only logged.
+                Bitmap shown = (Bitmap)pictureBox.Image;
+                Bitmap img = new Bitmap(shown);
                 img.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                // Assigning the image again makes the picture box show the rotated bitmap.
+                // The picture box is handed the rotated copy and the old bitmap is released.
                 this.pictureBox.Image = img;
+                shown.Dispose();
             }
             catch (Exception ex)
             {
@@ -225,9 +228,11 @@ namespace BasicImageFormat
         {
             try
             {
-                Bitmap img = (Bitmap)pictureBox.Image;
+                Bitmap shown = (Bitmap)pictureBox.Image;
+                Bitmap img = new Bitmap(shown);
                 img.RotateFlip(RotateFlipType.Rotate90FlipNone);
                 this.pictureBox.Image = img;
+                shown.Dispose();
             }
             catch (Exception ex)
             {
