@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using ACPlugin;
 using Xunit;
@@ -36,11 +37,17 @@ namespace AssistCollector.Tests
             view.Show();
             Application.DoEvents();
 
-            IACView grid = TestFiles.Find<ThumbnailDGViewWndView>(view);
+            ThumbnailDGViewWndView grid = TestFiles.Find<ThumbnailDGViewWndView>(view);
             Assert.Equal(2, grid.FileCount);
             Assert.Equal(0, grid.CurrentFileIndex);
+            Assert.Equal(0, grid.FirstDisplayFileIndex);
             Assert.Equal("archive.zip", view.Text);
             Assert.NotNull(TestFiles.Find<PictureBox>(view.PreviewPanel).Image);
+
+            // Enter enlarges the preview and stays on the row.
+            DataGridView dgv = TestFiles.Find<DataGridView>(view);
+            typeof(DataGridView).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv, new object[] { new KeyEventArgs(Keys.Enter) });
+            Assert.Equal(0, grid.CurrentFileIndex);
 
             view.Close();
             Assert.Same(callers, ACFileInfo.Plugins);

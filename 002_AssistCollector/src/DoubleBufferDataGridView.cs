@@ -37,6 +37,13 @@ namespace AssistCollector {
             }
         }
         /// <summary>
+        /// Mono's grid handles the key after KeyDown even when a handler took it (Enter would move
+        /// to the next row after enlarging the preview), so a handled key is left to its handler.
+        /// </summary>
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e) {
+            return e.Handled || base.ProcessDataGridViewKey(e);
+        }
+        /// <summary>
         /// Mono's DataGridView never raises CellContextMenuStripNeeded, so there a right click on a
         /// cell asks for its menu as .NET does and shows it.
         /// </summary>

@@ -100,9 +100,8 @@ namespace AssistCollector
         {
             get
             {
-                // FirstDisplayedCell is null when no cell is on screen, so -1 is returned instead
-                // of reading the scrolling index.
-                if (this.dgv.FirstDisplayedCell == null)
+                // -1 is returned when no row is on screen.
+                if (0 > this.dgv.Rows.GetFirstRow(DataGridViewElementStates.Displayed))
                 {
                     return -1;
                 }
@@ -562,12 +561,14 @@ namespace AssistCollector
                 {
                     if (!dispThumbCreateComp)
                     {
-                        if (0 < dgv.DisplayedRowCount(true) && dgv.FirstDisplayedCell != null)
+                        if (0 < dgv.DisplayedRowCount(true) && 0 <= dgv.Rows.GetFirstRow(DataGridViewElementStates.Displayed))
                         {
-                            Int32 startrow = dgv.FirstDisplayedScrollingRowIndex;
+                            // Mono keeps FirstDisplayedScrollingRowIndex only as the value last
+                            // set, so the first row on screen is read from the row states.
+                            Int32 startrow = dgv.Rows.GetFirstRow(DataGridViewElementStates.Displayed);
                             // The end row is exclusive; DisplayedRowCount(true) counts partly
-                            // visible rows too.
-                            Int32 endrow = dgv.FirstDisplayedScrollingRowIndex + dgv.DisplayedRowCount(true);
+                            // visible rows too, and under Mono rows past the last one as well.
+                            Int32 endrow = Math.Min(startrow + dgv.DisplayedRowCount(true), dgv.Rows.Count);
                             for (Int32 i = startrow; i < endrow; i++)
                             {
                                 DataGridViewImageCell cell = dgv.Rows[i].Cells["clmThumbnail"] as DataGridViewImageCell;
