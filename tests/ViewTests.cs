@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -55,6 +57,20 @@ namespace AssistCollector.Tests
                     view.CurrentFileIndex = 1;
                     Assert.Equal(1, view.CurrentFileIndex);
                     Assert.Equal(2, view.FileCount);
+                    if (grid)
+                    {
+                        // A click on the last row's delete column removes it as the main window does.
+                        ((ThumbnailDGViewWndMain)view).FileDelete += delegate { view.RemoveSelectedFiles(false); };
+                        DataGridView dgv = TestFiles.Find<DataGridView>(form);
+                        Rectangle cell = dgv.GetCellDisplayRectangle(1, 1, false);
+                        MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0);
+                        foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+                        {
+                            typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv, new object[] { click });
+                        }
+                        Application.DoEvents();
+                        Assert.Equal(new[] { before[0] }, list);
+                    }
                     ((IDisposable)view).Dispose();
                 }
             }

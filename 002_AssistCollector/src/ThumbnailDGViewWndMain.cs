@@ -298,7 +298,8 @@ namespace AssistCollector
       if (0 <= e.RowIndex)
         if ((1 == e.ColumnIndex) && (System.Windows.Forms.MouseButtons.Left == e.Button))
         {
-          if (this.FileDelete != null) this.FileDelete(this, new ACViewEventArgs(e.RowIndex, this.dgv));
+          // The delete runs after the click has returned, as the grid still reads the clicked row.
+          if (this.FileDelete != null) this.BeginInvoke(this.FileDelete, this, new ACViewEventArgs(e.RowIndex, this.dgv));
         }
         else
         {
