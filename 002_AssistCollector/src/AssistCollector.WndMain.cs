@@ -165,6 +165,8 @@ namespace AssistCollector
                 WndStartUp wStart = new WndStartUp();
                 wStart.Show();
                 wStart.Refresh();
+                // Under Mono a window is painted only from the message loop.
+                Application.DoEvents();
 
                 // The read runs on a pool thread, but EndInvoke blocks the UI thread until it
                 // finishes, so the splash window stays up for the whole load.
