@@ -39,6 +39,17 @@ namespace AssistCollector.Tests
         }
 
         [Fact]
+        public void ADamagedCatalogueOrAFailedSaveLeavesTheFileFreeForTheNextSave()
+        {
+            string path = TestFiles.Write(dir, "AssistCollector.dat", "damaged");
+            Assert.ThrowsAny<Exception>(() => ACFileIO.LoadBinaryFile(path));
+            Assert.ThrowsAny<Exception>(() => ACFileIO.SaveBinaryFile(new Container(), path));
+
+            ACFileIO.SaveBinaryFile(new ACFileInfoList(), path);
+            Assert.Empty((ACFileInfoList)ACFileIO.LoadBinaryFile(path));
+        }
+
+        [Fact]
         public void FolderRegistrationSkipsExceptionFoldersAndTakesOnlyTargetExtensions()
         {
             Directory.CreateDirectory(Path.Combine(dir, "a", "b"));

@@ -75,5 +75,42 @@ namespace AssistCollector.Tests
                 }
             }
         }
+
+        static void Call(object target, string name, params object[] args)
+        {
+            typeof(DoubleBufferListView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        [Fact]
+        public void ThumbnailListMouseSelectionKeepsToTheItemsThereAre()
+        {
+            ACFileInfoList list = new ACFileInfoList();
+            BindingSource source = new BindingSource();
+            source.DataSource = list;
+            using (Form form = new Form())
+            {
+                ThumbnailListView view = new ThumbnailListView(source);
+                view.Dock = DockStyle.Fill;
+                form.Controls.Add(view);
+                form.Show();
+                view.Activate();
+                DoubleBufferListView lv = TestFiles.Find<DoubleBufferListView>(form);
+
+                // A press in an empty list, where no item was ever drawn, starts a drag selection.
+                Call(lv, "OnMouseDown2", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Call(lv, "OnMouseUp2", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+
+                // A drag from the first item past the left and top edges selects only that item.
+                for (int i = 0; i < 3; ++i)
+                {
+                    list.Add(TestFiles.Entry(TestFiles.Write(dir, "d" + i + ".txt", "x")));
+                }
+                view.ResetBindingSource();
+                Application.DoEvents();
+                Call(lv, "dragSelectItem", new Point(0, 0), new Point(-1, -1));
+                Assert.Equal(new[] { 0 }, lv.SelectedFileIndex);
+                view.Dispose();
+            }
+        }
     }
 }

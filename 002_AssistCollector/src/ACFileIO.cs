@@ -33,8 +33,9 @@ namespace AssistCollector {
                     Thread.Sleep(waitMS);
                 }
             }
-            // True means every try hit an IOException. Other exceptions, such as a missing file or
-            // denied access, are not caught and go to the caller.
+            // True means every try hit an IOException. A missing file is one too
+            // (FileNotFoundException), so it also counts as still being written. Other exceptions,
+            // such as denied access, are not caught and go to the caller.
             return true;
         }
 
@@ -411,13 +412,16 @@ namespace AssistCollector {
         public static object LoadBinaryFile(string path) {
             //バイナリファイルを開く
             FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            //シリアル化のインスタンスを作成
-            BinaryFormatter f = new BinaryFormatter();
-            //デシリアル化
-            object obj = f.Deserialize(fs);
-            // The stream is not closed if Deserialize throws.
-            fs.Close();
-            return obj;
+            try {
+                //シリアル化のインスタンスを作成
+                BinaryFormatter f = new BinaryFormatter();
+                //デシリアル化
+                object obj = f.Deserialize(fs);
+                return obj;
+            } finally {
+                // A damaged file that Deserialize rejects is closed too.
+                fs.Close();
+            }
         }
 
         /// <summary>
@@ -428,12 +432,15 @@ namespace AssistCollector {
         public static void SaveBinaryFile(object obj, string path) {
             //バイナリファイルを作成する
             FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
-            //シリアル化のインスタンスを作成
-            BinaryFormatter f = new BinaryFormatter();
-            //シリアル化
-            f.Serialize(fs, obj);
-            // If Serialize throws, the stream stays open and the file is already truncated.
-            fs.Close();
+            try {
+                //シリアル化のインスタンスを作成
+                BinaryFormatter f = new BinaryFormatter();
+                //シリアル化
+                f.Serialize(fs, obj);
+            } finally {
+                // If Serialize throws, the file is already truncated, but it is closed.
+                fs.Close();
+            }
         }
 
         /// <summary>

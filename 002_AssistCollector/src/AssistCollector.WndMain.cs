@@ -730,6 +730,8 @@ namespace AssistCollector
                 }
                 if (index > endIndex)
                 {
+                    // The entry past the slice is left for the next round.
+                    index--;
                     break;
                 }
 
@@ -926,6 +928,13 @@ namespace AssistCollector
 
         private void addFileInfo(string[] fileNames)
         {
+            // A running job owns wndChkReg and the list, as in addManyACFileInfo. The message is
+            // owned by the notify window, which stays on top while the job runs.
+            if (generalWorker != null)
+            {
+                MessageBox.Show(wndNotify, "現在、他の処理が実行中です。", AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
             try
             {
                 this.Cursor = Cursors.WaitCursor;
@@ -1074,6 +1083,9 @@ namespace AssistCollector
                     generalWorker = null;
                 }
 
+                // generalWorker_ClickOK adds the filter once it reaches the notify window, so it
+                // is taken out first and added once.
+                Application.RemoveMessageFilter(this);
                 Application.AddMessageFilter(this);
                 thumbnailCreatorRun();
                 this.Cursor = Cursors.Default;
@@ -1147,6 +1159,9 @@ namespace AssistCollector
                     generalWorker = null;
                 }
 
+                // generalWorker_ClickOK adds the filter once it reaches the notify window, so it
+                // is taken out first and added once.
+                Application.RemoveMessageFilter(this);
                 Application.AddMessageFilter(this);
                 thumbnailCreatorRun();
                 this.Cursor = Cursors.Default;
@@ -1964,6 +1979,7 @@ namespace AssistCollector
                 }
                 if (DialogResult.OK != openFileDialog.ShowDialog())
                 {
+                    openFileDialog.Dispose();
                     return;
                 }
                 ResMgr.FileAddInitialDirectory = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
@@ -1993,6 +2009,7 @@ namespace AssistCollector
                 }
                 if (DialogResult.OK != folderBrowserDialog.ShowDialog())
                 {
+                    folderBrowserDialog.Dispose();
                     return;
                 }
                 ResMgr.FolderAddInitialDirectory = folderBrowserDialog.SelectedPath;
@@ -2236,6 +2253,7 @@ namespace AssistCollector
                     // On OK, every row between the lowest and highest selected index is redrawn.
                     IACView.Refresh(IACView.SelectedMinFileIndex, IACView.SelectedMaxFileIndex);
                 }
+                wProp.Dispose();
             }
             catch (Exception ex)
             {
@@ -2271,6 +2289,7 @@ namespace AssistCollector
                     folderBrowserDialog.SelectedPath = ResMgr.AutoRegFolder;
                     if (DialogResult.OK != folderBrowserDialog.ShowDialog())
                     {
+                        folderBrowserDialog.Dispose();
                         return;
                     }
                     string destPath = folderBrowserDialog.SelectedPath;
@@ -2298,6 +2317,7 @@ namespace AssistCollector
                     ACFileIO.WriteException(ex, "");
                     MessageBox.Show(this, "ZIPファイルの解凍に失敗しました。" + "\n" + currentACFileInfo.Path,
                                                   AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.Cursor = Cursors.Default;
                 }
             }
             finally
@@ -2340,6 +2360,7 @@ namespace AssistCollector
                     folderBrowserDialog.SelectedPath = ResMgr.AutoRegFolder;
                     if (DialogResult.OK != folderBrowserDialog.ShowDialog())
                     {
+                        folderBrowserDialog.Dispose();
                         return;
                     }
                     // The archive is named after the first selected file, for example a.jpg gives
@@ -2409,6 +2430,7 @@ namespace AssistCollector
                     folderBrowserDialog.SelectedPath = ResMgr.AutoRegFolder;
                     if (DialogResult.OK != folderBrowserDialog.ShowDialog())
                     {
+                        folderBrowserDialog.Dispose();
                         return;
                     }
                     string destFileName = folderBrowserDialog.SelectedPath + "\\"

@@ -67,9 +67,9 @@ namespace AssistCollector
             i = 0;
           }
           ACFileInfo acFileInfo = acFileInfoBindingSource.List[i] as ACFileInfo;
-          // Text is used as a regex pattern anchored at the start of the file name, so characters
-          // in it with regex meaning act as pattern syntax.
-          string t = "^" + text;
+          // Text is escaped and anchored at the start of the file name, so it matches names that
+          // start with it as typed.
+          string t = "^" + Regex.Escape(text);
           if (Regex.IsMatch(Path.GetFileName(acFileInfo.Path), t, RegexOptions.Singleline))
           {
             return i;

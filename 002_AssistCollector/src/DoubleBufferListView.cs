@@ -19,8 +19,8 @@ namespace AssistCollector
         private int displayEndIndex = -1;
         /// <summary>最上行の描画開始y座標</summary>
         private int displayTopPoint;
-        /// <summary>１行に表示するファイル数</summary>
-        private int itemNumX;
+        /// <summary>１行に表示するファイル数（アイテム描画前も最低１つ）</summary>
+        private int itemNumX = 1;
 
         /// <summary>マウス制御 マウスダウン座標</summary>
         private Point mouseDownPoint = new Point(-1, -1);
@@ -162,16 +162,17 @@ namespace AssistCollector
                 // direction. Example: down (0,2), now (2,1) gives columns 0,1,2 and rows 2,1.
                 for (int x = downPoint.X; x != nowPoint.X + xDir; x += xDir)
                 {
-                    // Columns beyond the row width are skipped, and indices past the last item are
-                    // dropped, so dragging into empty space selects only real items.
-                    if (x < this.itemNumX)
+                    // Columns left of the first or beyond the row width are skipped, and indices
+                    // before the first or past the last item are dropped, so dragging into empty
+                    // space or past the top or left edge selects only real items.
+                    if (0 <= x && x < this.itemNumX)
                     {
                         for (int y = downPoint.Y; y != nowPoint.Y + yDir; y += yDir)
                         {
                             // Example: with 4 items per row, cell (x=1, y=3) maps to index 3*4+1 =
                             // 13.
                             int selectPoint = y * this.itemNumX + x;
-                            if (selectPoint < this.VirtualListSize) this.SelectedFileIndex.Add(selectPoint);
+                            if (0 <= selectPoint && selectPoint < this.VirtualListSize) this.SelectedFileIndex.Add(selectPoint);
                         }
                     }
                 }

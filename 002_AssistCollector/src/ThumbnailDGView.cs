@@ -88,6 +88,7 @@ namespace AssistCollector
             // Inactivate runs first so the timer is disposed and the view hidden before the base
             // control is torn down.
             Inactivate();
+            wndThumbCreator.Dispose();
             base.Dispose();
         }
 

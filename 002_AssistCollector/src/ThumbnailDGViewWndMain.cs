@@ -402,6 +402,7 @@ namespace AssistCollector
                 // The name is taken from the path, not the bound Name value.
                 String fileName = System.IO.Path.GetFileName(info.Path);
                 e.Graphics.DrawString(fileName, e.CellStyle.Font, brushOfFront, e.CellBounds, sFormat);
+                sFormat.Dispose();
                 e.Handled = true;
                 break;
               }
@@ -417,6 +418,7 @@ namespace AssistCollector
                 // extension shows an empty cell.
                 String ext = System.IO.Path.GetExtension(info.Path);
                 e.Graphics.DrawString(ext, e.CellStyle.Font, brushOfFront, e.CellBounds, sFormat);
+                sFormat.Dispose();
                 e.Handled = true;
                 break;
               }

@@ -208,6 +208,7 @@ namespace AssistCollector
                 sFormat.LineAlignment = StringAlignment.Center;
                 String fileName = System.IO.Path.GetFileName(info.Path);
                 e.Graphics.DrawString(fileName, e.CellStyle.Font, brushOfFront, e.CellBounds, sFormat);
+                sFormat.Dispose();
                 e.Handled = true;
                 break;
               }
@@ -221,6 +222,7 @@ namespace AssistCollector
                 sFormat.Alignment = StringAlignment.Center;
                 String ext = System.IO.Path.GetExtension(info.Path);
                 e.Graphics.DrawString(ext, e.CellStyle.Font, brushOfFront, e.CellBounds, sFormat);
+                sFormat.Dispose();
                 e.Handled = true;
                 break;
               }

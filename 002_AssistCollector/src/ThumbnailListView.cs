@@ -110,6 +110,8 @@ namespace AssistCollector
                 lvItemCache.Dispose();
                 lvItemCache = null;
             }
+            // The cache only borrowed the creator window; it is released here.
+            wndThumbCreator.Dispose();
 
             if (imageListThumbnail != null) {
                 imageListThumbnail.Dispose();
@@ -597,6 +599,7 @@ namespace AssistCollector
                     g.DrawString(e.Item.Text, e.Item.Font, Brushes.Black, rct, sf);
                 }
 
+                sf.Dispose();
                 g.Dispose();
                 e.Graphics.DrawImage(img, e.Bounds.X, e.Bounds.Y, img.Width, img.Height);
                 img.Dispose();

@@ -573,6 +573,8 @@ namespace AssistCollector
                 // 一定以上のファイルのサムネイルは停止
                 if (index > stopIndex)
                 {
+                    // 上限を超えたファイルは次回に処理する
+                    index--;
                     break;
                 }
 
@@ -886,6 +888,10 @@ namespace AssistCollector
                     }
                     MessageBox.Show(this, "処理が完了しました。", AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
+                else
+                {
+                    fdlg.Dispose();
+                }
             }
             catch (Exception ex)
             {
@@ -930,6 +936,7 @@ namespace AssistCollector
                 fdlg.SelectedPath = ResMgr.AutoRegFolder;
                 if (fdlg.ShowDialog() != DialogResult.OK)
                 {
+                    fdlg.Dispose();
                     return;
                 }
                 // 先頭のファイル名にして保存
@@ -992,6 +999,7 @@ namespace AssistCollector
                 fdlg.SelectedPath = ResMgr.AutoRegFolder;
                 if (fdlg.ShowDialog() != DialogResult.OK)
                 {
+                    fdlg.Dispose();
                     return;
                 }
                 // 先頭のファイル名にして保存
