@@ -35,6 +35,7 @@ namespace AssistCollector.Tests
             }
             Assert.Equal(Archiver.GetCrc32(a), Archiver.GetCrc32(Path.Combine(dir, "x2", "a.txt")));
             Assert.NotEqual(Archiver.GetCrc32(a), Archiver.GetCrc32(b));
+            Assert.ThrowsAny<IOException>(() => Archiver.GetCrc32(Path.Combine(dir, "missing.txt")));
             Assert.False(Archiver.Decompress(Path.Combine(dir, "missing.zip"), Path.Combine(dir, "x3")));
         }
 

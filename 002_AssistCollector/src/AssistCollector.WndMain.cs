@@ -1461,25 +1461,33 @@ namespace AssistCollector
                         for (int j = 0; j < acFileInfoCollection.Count; j++)
                         {
                             ACFileInfo acFileInfo = acFileInfoCollection[j];
-
-                            if (checkDualReg(acFileInfo, wndNotify))
+                            try
                             {
-                                acFileInfo.CalcCrc32();
-                                if (checkSameBinary(acFileInfo, wndNotify))
+                                if (checkDualReg(acFileInfo, wndNotify))
                                 {
-                                    if (ResMgr.IsEnabledThumbnailRG)
+                                    acFileInfo.CalcCrc32();
+                                    if (checkSameBinary(acFileInfo, wndNotify))
                                     {
-                                        acFileInfo.CreateThumbnail(ResMgr.ThumbnailWidth, ResMgr.ThumbnailHeight);                                        
-                                        acFileInfo.ClearThumbnail();
-                                    }
+                                        if (ResMgr.IsEnabledThumbnailRG)
+                                        {
+                                            acFileInfo.CreateThumbnail(ResMgr.ThumbnailWidth, ResMgr.ThumbnailHeight);                                        
+                                            acFileInfo.ClearThumbnail();
+                                        }
 
-                                    acFileInfoList.Add(acFileInfo);
-                                    acFileInfo = null;
+                                        acFileInfoList.Add(acFileInfo);
+                                        acFileInfo = null;
+                                    }
+                                }
+                                if (acFileInfo != null)
+                                {
+                                    acFileInfo.Dispose(true);
                                 }
                             }
-                            if (acFileInfo != null)
+                            catch (Exception exc)
                             {
-                                acFileInfo.Dispose(true);
+                                // A file that cannot be read is logged and skipped, so the rest of the
+                                // folder still registers.
+                                ACFileIO.WriteException(exc, acFileInfo.Path);
                             }
                         }
                     }

@@ -151,21 +151,17 @@ namespace SharpZipWrapper
         {
             Crc32 crc = new Crc32();
             byte[] data = new byte[4096];
-            try
+            // A file that cannot be opened or read throws to the caller, so no checksum of empty
+            // or partial data is returned.
+            using (FileStream fileStream = File.OpenRead(fileName))
             {
-                using (FileStream fileStream = File.OpenRead(fileName))
+                int size = 0;
+                do
                 {
-                    int size = 0;
-                    do
-                    {
-                        size = fileStream.Read(data, 0, data.Length);
-                        crc.Update(new ArraySegment<byte>(data, 0, size));
-                    }
-                    while (size > 0);
+                    size = fileStream.Read(data, 0, data.Length);
+                    crc.Update(new ArraySegment<byte>(data, 0, size));
                 }
-            }
-            catch (Exception)
-            {
+                while (size > 0);
             }
             return crc.Value;
         }
