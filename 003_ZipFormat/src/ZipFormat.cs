@@ -134,7 +134,9 @@ namespace ZipFormat
 					{
 						// The new bitmap takes its resolution from a Graphics made on bmp; only
 						// the size comes from the cell.
-						thumbnail = new Bitmap(cellWidth, cellHeight, Graphics.FromImage(bmp));
+						Graphics bmpGraphics = Graphics.FromImage(bmp);
+						thumbnail = new Bitmap(cellWidth, cellHeight, bmpGraphics);
+						bmpGraphics.Dispose();
 						Graphics g = Graphics.FromImage(thumbnail);
 						g.FillRectangle(SystemBrushes.Window, 0, 0, thumbnail.Width, thumbnail.Height);
 						g.DrawImage(bmp, (thumbnail.Width - bmp.Width) / 2, (thumbnail.Height - bmp.Height) / 2, bmp.Width, bmp.Height);
@@ -181,6 +183,11 @@ namespace ZipFormat
 				if (mainWindow != null)
 				{
 					mainWindow.WriteException(ex, "");
+				}
+				// 展開したファイルを残さない
+				if (tempDir != null && Directory.Exists(tempDir))
+				{
+					Directory.Delete(tempDir, true);
 				}
 				// The wrapped exception reaches the caller; timer_Tick logs it.
 				throw new Exception(ex.Message, ex);
@@ -327,11 +334,6 @@ namespace ZipFormat
 				timer.Stop();
 				try
 				{
-					if (previewTempDir != null)
-					{
-						Directory.Delete(previewTempDir, true);
-						previewTempDir = null;
-					}
 					if (label.Image != null)
 					{
 						label.Image.Dispose();
@@ -340,6 +342,12 @@ namespace ZipFormat
 					previewFilePath = null;
 					previewExtension = null;
 					previewPathNames = null;
+					// The directory is deleted last, so a failure leaves no file list behind.
+					if (previewTempDir != null)
+					{
+						Directory.Delete(previewTempDir, true);
+						previewTempDir = null;
+					}
 				}
 				catch (Exception ex)
 				{
@@ -359,11 +367,6 @@ namespace ZipFormat
 					if (previewFilePath != null)
 					{
 						timer.Stop();
-						if (previewTempDir != null)
-						{
-							Directory.Delete(previewTempDir, true);
-							previewTempDir = null;
-						}
 						if (label.Image != null)
 						{
 							label.Image.Dispose();
@@ -372,6 +375,11 @@ namespace ZipFormat
 						previewFilePath = null;
 						previewExtension = null;
 						previewPathNames = null;
+						if (previewTempDir != null)
+						{
+							Directory.Delete(previewTempDir, true);
+							previewTempDir = null;
+						}
 					}
 					// The handler is detached before the timer is disposed so no Tick reaches a
 					// disposed label.
