@@ -432,10 +432,10 @@ namespace BasicImageFormat
             Size thumbnailSize;
             try
             {
-                // The size comes from the clip rectangle, so the frame is scaled and centred
-                // within the area being repainted.
-                w = e.ClipRectangle.Right - e.ClipRectangle.Left;
-                h = e.ClipRectangle.Bottom - e.ClipRectangle.Top;
+                // The size comes from the control, so the frame is scaled and centred in the whole
+                // picture box even when only part of it is repainted.
+                w = ctr.ClientSize.Width;
+                h = ctr.ClientSize.Height;
 
                 //セルにあわせてビットマップのサイズを計算する
                 horiStretch = w * 1000 / bmp.Width;
