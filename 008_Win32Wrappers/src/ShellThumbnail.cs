@@ -178,10 +178,11 @@ namespace Win32Wrappers
 
 				if ( image == null )
 				{
-					// This reset is stored in the property, so every later call on this instance
-					// also asks for 100x100 unless DesiredSize is set again.
+					// The last try asks for 100x100, and the caller's size is put back after it.
+					Size desiredSize = DesiredSize;
 					DesiredSize = new Size( 100, 100 );
 					image = GetThumbnail2( fileName, defaultClsId );
+					DesiredSize = desiredSize;
 				}
 			}
 			catch( System.Exception )
