@@ -97,28 +97,33 @@ namespace SwfFormat
 				swf.SendToBack();
 				((System.ComponentModel.ISupportInitialize)(swf)).EndInit();
 
-				swf.EmbedMovie = true;
-				swf.Quality2 = "High";
+				try
+				{
+					swf.EmbedMovie = true;
+					swf.Quality2 = "High";
 
-				swf.LoadMovie(0, path);
+					swf.LoadMovie(0, path);
 
-				// Jumps to frame 10 and freezes there so the capture shows a settled frame rather
-				// than the first, often blank, one.
-				swf.FrameNum = 10;
-				swf.StopPlay();
+					// Jumps to frame 10 and freezes there so the capture shows a settled frame rather
+					// than the first, often blank, one.
+					swf.FrameNum = 10;
+					swf.StopPlay();
 
-				// 画像が正確に取れない場合があるため・・・。
-				System.Threading.Thread.Sleep(1);
+					// 画像が正確に取れない場合があるため・・・。
+					System.Threading.Thread.Sleep(1);
 
-				bitmap = Win32Wrappers.Win32.CaptureControl(swf);
-
-				// Cleanup mirrors setup: stop, detach from the panel, then dispose, so the live
-				// preview is left as it was.
-				swf.Stop();
-				mainWindow.PreviewPanel.Controls.Remove(swf);
-				mainWindow.PreviewPanel.Controls.Remove(panel);
-				swf.Dispose();
-				panel.Dispose();
+					bitmap = Win32Wrappers.Win32.CaptureControl(swf);
+				}
+				finally
+				{
+					// Cleanup mirrors setup: stop, detach from the panel, then dispose, so the live
+					// preview is left as it was, also when loading or capturing throws.
+					swf.Stop();
+					mainWindow.PreviewPanel.Controls.Remove(swf);
+					mainWindow.PreviewPanel.Controls.Remove(panel);
+					swf.Dispose();
+					panel.Dispose();
+				}
 			}
 
 			return bitmap;
