@@ -185,7 +185,7 @@ namespace ZipFormat
 					mainWindow.WriteException(ex, "");
 				}
 				// 展開したファイルを残さない
-				if (tempDir != null && Directory.Exists(tempDir))
+				if (tempDir != null)
 				{
 					Directory.Delete(tempDir, true);
 				}
