@@ -101,14 +101,14 @@ namespace AssistCollector.Tests
         {
             ACFileInfo small = TestFiles.Entry(TestFiles.Write(dir, "b.zip", "1"));
             ACFileInfo large = TestFiles.Entry(TestFiles.Write(dir, "a.png", "1234"));
-            small.CreateData = new DateTime(2020, 1, 1);
-            large.CreateData = new DateTime(2021, 1, 1);
-            small.RegData = new DateTime(2022, 1, 1);
-            large.RegData = new DateTime(2019, 1, 1);
+            small.CreateDate = new DateTime(2020, 1, 1);
+            large.CreateDate = new DateTime(2021, 1, 1);
+            small.RegDate = new DateTime(2022, 1, 1);
+            large.RegDate = new DateTime(2019, 1, 1);
             var expected = new Dictionary<string, ACFileInfo>
             {
                 { "FileId", small }, { "Name", large }, { "Size", small }, { "Path", large },
-                { "Extension", large }, { "CreateData", small }, { "RegData", large },
+                { "Extension", large }, { "CreateDate", small }, { "RegDate", large },
             };
             foreach (var column in expected)
             {

@@ -53,12 +53,11 @@ namespace AssistCollector
 				case "Extension":
 					return stringCompare(System.IO.Path.GetExtension(x.Path), System.IO.Path.GetExtension(y.Path));
 
-				// CreateData and RegData hold dates despite their names.
-				case "CreateData":
-					return dateTimeCompare(x.CreateData, y.CreateData);
+				case "CreateDate":
+					return dateTimeCompare(x.CreateDate, y.CreateDate);
 
-				case "RegData":
-					return dateTimeCompare(x.RegData, y.RegData);
+				case "RegDate":
+					return dateTimeCompare(x.RegDate, y.RegDate);
 
 				default:
 					return 0;

@@ -71,8 +71,8 @@ namespace AssistCollector
 			thumbnailWidth = 0;
 			thumbnailHeight = 0;
 			thumbnailName = null;
-			CreateData = fileInfo.CreationTime;
-			RegData = DateTime.Now;
+			CreateDate = fileInfo.CreationTime;
+			RegDate = DateTime.Now;
 			SetPluginFunction();
             SetFileId();
 		}
@@ -312,13 +312,13 @@ namespace AssistCollector
 			set { thumbnailName = value; }
 		}
 
-		public DateTime CreateData
+		public DateTime CreateDate
 		{
 			get { return createDate; }
 			set { createDate = value; }
 		}
 
-		public DateTime RegData
+		public DateTime RegDate
 		{
 			get { return regDate; }
 			set { regDate = value; }

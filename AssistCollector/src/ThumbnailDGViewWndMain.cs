@@ -25,9 +25,9 @@ namespace AssistCollector
 
     private DataGridViewTextBoxColumn clmExtension;
 
-    private DataGridViewTextBoxColumn clmCreData;
+    private DataGridViewTextBoxColumn clmCreDate;
 
-    private DataGridViewTextBoxColumn clmRegData;
+    private DataGridViewTextBoxColumn clmRegDate;
 
     private DataGridViewTextBoxColumn clmPath;
 
@@ -55,8 +55,8 @@ namespace AssistCollector
       this.clmName = new DataGridViewTextBoxColumn();
       this.clmSize = new DataGridViewTextBoxColumn();
       this.clmExtension = new DataGridViewTextBoxColumn();
-      this.clmCreData = new DataGridViewTextBoxColumn();
-      this.clmRegData = new DataGridViewTextBoxColumn();
+      this.clmCreDate = new DataGridViewTextBoxColumn();
+      this.clmRegDate = new DataGridViewTextBoxColumn();
       this.clmPath = new DataGridViewTextBoxColumn();
       ((System.ComponentModel.ISupportInitialize)(this.dgv)).BeginInit();
       this.SuspendLayout();
@@ -82,7 +82,7 @@ namespace AssistCollector
       // The array order fixes column indexes: thumbnail 0, delete 1, name 2, size 3, type 4,
       // created 5, registered 6, path 7. The click, double-click and paint handlers depend on
       // these numbers.
-      this.dgv.Columns.AddRange(new DataGridViewColumn[] { this.clmThumbnail, this.clmDelButton, this.clmName, this.clmSize, this.clmExtension, this.clmCreData, this.clmRegData, this.clmPath });
+      this.dgv.Columns.AddRange(new DataGridViewColumn[] { this.clmThumbnail, this.clmDelButton, this.clmName, this.clmSize, this.clmExtension, this.clmCreDate, this.clmRegDate, this.clmPath });
       this.dgv.Dock = System.Windows.Forms.DockStyle.Fill;
       this.dgv.Location = new System.Drawing.Point(0, 0);
       this.dgv.Name = "dgv";
@@ -149,32 +149,32 @@ namespace AssistCollector
       this.clmExtension.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Programmatic;
       this.clmExtension.Width = 60;
       // 
-      // clmCreData
+      // clmCreDate
       // 
-      this.clmCreData.DataPropertyName = "CreateData";
+      this.clmCreDate.DataPropertyName = "CreateDate";
       creDateStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
       // "G" is the general date and long time pattern of the current culture.
       creDateStyle.Format = "G";
       creDateStyle.NullValue = null;
-      this.clmCreData.DefaultCellStyle = creDateStyle;
-      this.clmCreData.HeaderText = "作成日時";
-      this.clmCreData.Name = "clmCreData";
-      this.clmCreData.ReadOnly = true;
-      this.clmCreData.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Programmatic;
-      this.clmCreData.Width = 120;
+      this.clmCreDate.DefaultCellStyle = creDateStyle;
+      this.clmCreDate.HeaderText = "作成日時";
+      this.clmCreDate.Name = "clmCreDate";
+      this.clmCreDate.ReadOnly = true;
+      this.clmCreDate.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Programmatic;
+      this.clmCreDate.Width = 120;
       // 
-      // clmRegData
+      // clmRegDate
       // 
-      this.clmRegData.DataPropertyName = "RegData";
+      this.clmRegDate.DataPropertyName = "RegDate";
       regDateStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
       regDateStyle.Format = "G";
       regDateStyle.NullValue = null;
-      this.clmRegData.DefaultCellStyle = regDateStyle;
-      this.clmRegData.HeaderText = "登録日時";
-      this.clmRegData.Name = "clmRegData";
-      this.clmRegData.ReadOnly = true;
-      this.clmRegData.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Programmatic;
-      this.clmRegData.Width = 120;
+      this.clmRegDate.DefaultCellStyle = regDateStyle;
+      this.clmRegDate.HeaderText = "登録日時";
+      this.clmRegDate.Name = "clmRegDate";
+      this.clmRegDate.ReadOnly = true;
+      this.clmRegDate.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Programmatic;
+      this.clmRegDate.Width = 120;
       // 
       // clmPath
       // 
@@ -204,8 +204,8 @@ namespace AssistCollector
       this.dgv.Columns["clmName"].Width = ResMgr.WndMainFileNameWidth;
       this.dgv.Columns["clmSize"].Width = ResMgr.WndMainSizeWidth;
       this.dgv.Columns["clmExtension"].Width = ResMgr.WndMainExtensionWidth;
-      this.dgv.Columns["clmCreData"].Width = ResMgr.WndMainCreateDateWidth;
-      this.dgv.Columns["clmRegData"].Width = ResMgr.WndMainRegDateWidth;
+      this.dgv.Columns["clmCreDate"].Width = ResMgr.WndMainCreateDateWidth;
+      this.dgv.Columns["clmRegDate"].Width = ResMgr.WndMainRegDateWidth;
       this.dgv.Columns["clmPath"].Width = ResMgr.WndMainPathWidth;
       //DataSourceを設定(最後にやらないと列情報が失われる)
       this.ACFileInfoBindingSource = bindingSource;
@@ -223,8 +223,8 @@ namespace AssistCollector
       ResMgr.WndMainFileNameWidth = this.dgv.Columns["clmName"].Width;
       ResMgr.WndMainSizeWidth = this.dgv.Columns["clmSize"].Width;
       ResMgr.WndMainExtensionWidth = this.dgv.Columns["clmExtension"].Width;
-      ResMgr.WndMainCreateDateWidth = this.dgv.Columns["clmCreData"].Width;
-      ResMgr.WndMainRegDateWidth = this.dgv.Columns["clmRegData"].Width;
+      ResMgr.WndMainCreateDateWidth = this.dgv.Columns["clmCreDate"].Width;
+      ResMgr.WndMainRegDateWidth = this.dgv.Columns["clmRegDate"].Width;
       ResMgr.WndMainPathWidth = this.dgv.Columns["clmPath"].Width;
       base.Dispose();
     }

@@ -32,7 +32,7 @@ namespace AssistCollector
             this.clmName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.clmFolder = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.clmSize = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.clmRegData = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.clmRegDate = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dgvFiles)).BeginInit();
@@ -50,7 +50,7 @@ namespace AssistCollector
             this.clmName,
             this.clmFolder,
             this.clmSize,
-            this.clmRegData});
+            this.clmRegDate});
             this.dgvFiles.Location = new System.Drawing.Point(12, 12);
             this.dgvFiles.Name = "dgvFiles";
             this.dgvFiles.RowHeadersVisible = false;
@@ -77,12 +77,12 @@ namespace AssistCollector
             this.clmSize.ReadOnly = true;
             this.clmSize.Width = 80;
             // 
-            // clmRegData
+            // clmRegDate
             // 
-            this.clmRegData.HeaderText = "登録日時";
-            this.clmRegData.Name = "clmRegData";
-            this.clmRegData.ReadOnly = true;
-            this.clmRegData.Width = 120;
+            this.clmRegDate.HeaderText = "登録日時";
+            this.clmRegDate.Name = "clmRegDate";
+            this.clmRegDate.ReadOnly = true;
+            this.clmRegDate.Width = 120;
             // 
             // btnOK
             // 
@@ -133,7 +133,7 @@ namespace AssistCollector
         private System.Windows.Forms.DataGridViewTextBoxColumn clmName;
         private System.Windows.Forms.DataGridViewTextBoxColumn clmFolder;
         private System.Windows.Forms.DataGridViewTextBoxColumn clmSize;
-        private System.Windows.Forms.DataGridViewTextBoxColumn clmRegData;
+        private System.Windows.Forms.DataGridViewTextBoxColumn clmRegDate;
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;
     }

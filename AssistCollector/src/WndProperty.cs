@@ -44,7 +44,7 @@ namespace AssistCollector
             foreach (ACFileInfo acFileInfo in SelectedACFileInfoList)
             {
                 dgvFiles.Rows.Add(Path.GetFileName(acFileInfo.Path), Path.GetDirectoryName(acFileInfo.Path),
-                                  acFileInfo.Size, acFileInfo.RegData);
+                                  acFileInfo.Size, acFileInfo.RegDate);
             }
         }
 
