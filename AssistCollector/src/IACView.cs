@@ -18,7 +18,7 @@ namespace AssistCollector
         Int32 CurrentFileIndex { get; set; }
         Int32 FileCount { get; }
         Boolean DispThumbCreateComp { get; }
-        Boolean IdolFlag { get; set; }
+        Boolean IdleFlag { get; set; }
         IntPtr Handle { get; }
         void Activate();
         void Inactivate();

@@ -20,8 +20,8 @@ namespace AssistCollector
         protected DoubleBufferDataGridView dgv;
         protected BindingSource ACFileInfoBindingSource;
         private Boolean dispThumbCreateComp = true;
-        private Boolean idolFlag = true;
-        private Boolean idolFlagInner = true;
+        private Boolean idleFlag = true;
+        private Boolean idleFlagInner = true;
         private WndThumbCreator wndThumbCreator = new WndThumbCreator();
         private Timer timer;
         private Int32 sortedColmnIdx = -1;
@@ -189,10 +189,10 @@ namespace AssistCollector
         }
 
         public Boolean DispThumbCreateComp { get { return dispThumbCreateComp; } }
-        public Boolean IdolFlag
+        public Boolean IdleFlag
         {
-            get { return idolFlag; }
-            set { idolFlag = value; }
+            get { return idleFlag; }
+            set { idleFlag = value; }
         }
         public IntPtr Handle { get { return dgv.Handle; } }
 
@@ -509,8 +509,8 @@ namespace AssistCollector
                     }
                     else
                     {
-                        idolFlagInner = false;
-                        idolFlag = false;
+                        idleFlagInner = false;
+                        idleFlag = false;
                     }
                 }
             }
@@ -558,7 +558,7 @@ namespace AssistCollector
                 timer.Interval = 1000;
                 // Building is held off for a tick after rows scroll into view, so scrolling is not
                 // slowed by thumbnail work.
-                if (idolFlagInner)
+                if (idleFlagInner)
                 {
                     if (!dispThumbCreateComp)
                     {
@@ -598,7 +598,7 @@ namespace AssistCollector
                 }
                 else
                 {
-                    idolFlagInner = true;
+                    idleFlagInner = true;
                     wndThumbCreator.Visible = false;
                 }
             }

@@ -218,10 +218,10 @@ namespace AssistCollector
         }
 
         // サムネイル作成フラグの設定／取得
-        public bool IdolFlag 
+        public bool IdleFlag 
         { 
-            get { return idolFlag; }
-            set { idolFlag = value; }
+            get { return idleFlag; }
+            set { idleFlag = value; }
         }
 
 
@@ -518,11 +518,11 @@ namespace AssistCollector
 
                 // 表示サムネイルキャッシュの確認
                 if (lv.DisplayEndIndex > lvItemCache.DisplayEndIndex || lv.DisplayTopIndex < lvItemCache.DisplayTopIndex) {
-                    // Drawing outside the cached range stops the idle work. With idolFlagInner
+                    // Drawing outside the cached range stops the idle work. With idleFlagInner
                     // false, the next tick only sets it back to true and hides the creator window,
                     // so thumbnail creation restarts one tick later.
-                    idolFlagInner = false;
-                    idolFlag = false;           // アイドル処理を止める
+                    idleFlagInner = false;
+                    idleFlag = false;           // アイドル処理を止める
                     lvItemCache.AllocateCache(lv.DisplayTopIndex, lv.DisplayEndIndex);
                 }
 
@@ -626,7 +626,7 @@ namespace AssistCollector
                 timer.Interval = 1000;
 
                 // 表示中の画像ファイルが変更されていないかのチェック
-                if (idolFlagInner) {
+                if (idleFlagInner) {
                     if (!dispThumbCreateComp) {
                         // This reads the location of the control three parents up. If the control
                         // sits in a shallower hierarchy, the exception is caught below.
@@ -655,7 +655,7 @@ namespace AssistCollector
                     }
                 }
                 else {
-                    idolFlagInner = true;
+                    idleFlagInner = true;
                     wndThumbCreator.Visible = false;
                 }
             }
@@ -729,8 +729,8 @@ namespace AssistCollector
 
         // 連続処理みなし判定用変数
         private bool dispThumbCreateComp = true;
-        private bool idolFlag = true;
-        private bool idolFlagInner = true;
+        private bool idleFlag = true;
+        private bool idleFlagInner = true;
         private Timer timer;
 
         // エフェクト＆選択アイテム表示用のブラシとペン

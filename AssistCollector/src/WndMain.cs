@@ -681,7 +681,7 @@ namespace AssistCollector
                 {
                     // The flag is raised before each wait. The view is expected to clear it when
                     // the user is active, and the inner loop stops on that.
-                    IACView.IdolFlag = true;
+                    IACView.IdleFlag = true;
 
                     // The wait ends after at most 3000 ms or as soon as thumbnailCreatorStop sets
                     // the event. The completion flag is checked right after, so a stop request
@@ -715,7 +715,7 @@ namespace AssistCollector
             int endIndex = index + 1000;
             while (true)
             {
-                if (thumbnailCreatorComp || !IACView.IdolFlag || !IACView.DispThumbCreateComp)
+                if (thumbnailCreatorComp || !IACView.IdleFlag || !IACView.DispThumbCreateComp)
                 {
                     break;
                 }

@@ -504,7 +504,7 @@ namespace AssistCollector
                 while (true)
                 {
                     // ビューをアイドル状態にする
-                    IACView.IdolFlag = true;
+                    IACView.IdleFlag = true;
 
                     // 指定秒数待つ、または生成開始イベントの発行を待つ
                     thumbnailCreateStatrEvent.WaitOne(3000);
@@ -549,7 +549,7 @@ namespace AssistCollector
                     break;
                 }
                 // 現在、Viewがアイドル状態でないならば抜ける
-                if (!IACView.IdolFlag)
+                if (!IACView.IdleFlag)
                 {
                     break;
                 }
