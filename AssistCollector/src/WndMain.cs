@@ -249,7 +249,7 @@ namespace AssistCollector
         /// The thread and filter are stopped before the question so the dialog gets normal input.
         /// Cancel puts both back and keeps the form open.
         /// </summary>
-        private void wndAddMain_FormClosing(object sender, FormClosingEventArgs e)
+        private void wndMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             thumbnailCreatorStop();
             Application.RemoveMessageFilter(this);
@@ -1057,7 +1057,7 @@ namespace AssistCollector
                     // While a job runs, activating the main window hands focus to the notify
                     // window. The handler is attached once per notify window and removed in
                     // generalWorker_ClickOK.
-                    Activated += wndAddMain_NoActivate;
+                    Activated += wndMain_NoActivate;
                 }
 
                 wndNotify.startProcess("登録", generalWorker_ClickCancel);
@@ -1134,7 +1134,7 @@ namespace AssistCollector
                 if (wndNotify == null)
                 {
                     wndNotify = new WndNotify();
-                    Activated += wndAddMain_NoActivate;
+                    Activated += wndMain_NoActivate;
                 }
                 wndNotify.startProcess("登録", generalWorker_ClickCancel);
                 wndNotify.Show();
@@ -1270,7 +1270,7 @@ namespace AssistCollector
             if (wndNotify == null)
             {
                 wndNotify = new WndNotify();
-                Activated += wndAddMain_NoActivate;
+                Activated += wndMain_NoActivate;
             }
             wndNotify.startProcess("登録の削除", generalWorker_ClickCancel);
             wndNotify.Show();
@@ -1829,7 +1829,7 @@ namespace AssistCollector
         {
             try
             {
-                Activated -= wndAddMain_NoActivate;
+                Activated -= wndMain_NoActivate;
                 wndNotify.closeForm();
                 wndNotify.Dispose();
                 wndNotify = null;
@@ -1867,7 +1867,7 @@ namespace AssistCollector
         /// <summary>
         /// Keeps the notify window in front while a job runs.
         /// </summary>
-        private void wndAddMain_NoActivate(object sender, EventArgs e)
+        private void wndMain_NoActivate(object sender, EventArgs e)
         {
             try
             {
@@ -2627,7 +2627,7 @@ namespace AssistCollector
             if (wndNotify == null)
             {
                 wndNotify = new WndNotify();
-                Activated += wndAddMain_NoActivate;
+                Activated += wndMain_NoActivate;
             }
             string stitle = (chkType == WndChkReg.CHKTYPE.DETECT_DUAL_REG) ? "二重登録の検出" : "同一内容ファイルの検出";
             wndNotify.startProcess(stitle, generalWorker_ClickCancel);
@@ -2980,7 +2980,7 @@ namespace AssistCollector
             }
         }
 
-        private void WndAddMain_DragDrop(object sender, DragEventArgs e)
+        private void WndMain_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -3054,7 +3054,7 @@ namespace AssistCollector
             }
         }
         
-        private void WndAddMain_DragEnter(object sender, DragEventArgs e)
+        private void WndMain_DragEnter(object sender, DragEventArgs e)
         {
             try
             {
@@ -3986,10 +3986,10 @@ namespace AssistCollector
             this.Text = "AssistCollector";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.Load += new System.EventHandler(this.wndMain_Load);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.WndAddMain_DragDrop);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.WndMain_DragDrop);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.WndMain_FormClosed);
-            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.WndAddMain_DragEnter);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.wndAddMain_FormClosing);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.WndMain_DragEnter);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.wndMain_FormClosing);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.ResumeLayout(false);
             this.splitContainer2.Panel1.ResumeLayout(false);

@@ -231,7 +231,7 @@ namespace AssistCollector
             this.ShowIcon = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "ファイル閲覧";
-            this.Load += new System.EventHandler(this.wndMain_Load);
+            this.Load += new System.EventHandler(this.WndView_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.WndView_FormClosed);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.ResumeLayout(false);

@@ -142,7 +142,7 @@ namespace AssistCollector
         //=========================================================================
         // ファイル閲覧ウィンドウの表示直後
         //=========================================================================
-        private void wndMain_Load(object sender , EventArgs e)
+        private void WndView_Load(object sender , EventArgs e)
         {
             try
             {
@@ -536,7 +536,7 @@ namespace AssistCollector
         private void createThumbnailBackGround(ref int index)
         {
             // One WndThumbCreator is created per pass and closed at the end of it. It receives the
-            // window handle captured on the UI thread in wndMain_Load.
+            // window handle captured on the UI thread in WndView_Load.
             WndThumbCreator wndThumb = new WndThumbCreator(handle);
 
             // 一度に処理するファイル数の上限
