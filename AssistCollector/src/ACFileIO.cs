@@ -416,8 +416,7 @@ namespace AssistCollector {
                 //シリアル化のインスタンスを作成
                 BinaryFormatter f = new BinaryFormatter();
                 //デシリアル化
-                object obj = f.Deserialize(fs);
-                return obj;
+                return f.Deserialize(fs);
             } finally {
                 // A damaged file that Deserialize rejects is closed too.
                 fs.Close();

@@ -184,8 +184,7 @@ namespace AssistCollector
 					return null;
                 }
 
-				Bitmap img = new Bitmap(System.IO.Path.GetFullPath(thumbnailPath));
-				return img;
+				return new Bitmap(System.IO.Path.GetFullPath(thumbnailPath));
             }
             catch (Exception ex)
             {

@@ -459,7 +459,7 @@ namespace AssistCollector
       if (s != null)
       {
         // Tag 1 marks an item whose thumbnail was available when it was built.
-        listViewItem.Tag = (Int32)1;
+        listViewItem.Tag = 1;
       }
       return listViewItem;
     }

@@ -344,7 +344,7 @@ namespace AssistCollector
                 {
                     // Right-clicking an unselected row moves the current cell there, so the menu
                     // acts on that row rather than on the old selection.
-                    if (!(Boolean)dgv.Rows[e.RowIndex].Selected)
+                    if (!dgv.Rows[e.RowIndex].Selected)
                     {
                         dgv.CurrentCell = dgv.Rows[e.RowIndex].Cells[0];
                     }

@@ -271,7 +271,7 @@ namespace AssistCollector
             // LVM_SETICONSPACING takes the cell size packed into one value: height in the high 16
             // bits and width in the low 16 bits, each masked to 15 bits. For example, a 120x90
             // thumbnail gives width 130 and height 120, so the packed value is (120 << 16) | 130.
-            Win32Wrappers.Win32.SendMessage(lv.Handle, (UInt32)Win32Wrappers.Win32.CommonControlMessages.LVM_SETICONSPACING, IntPtr.Zero, (IntPtr)(((lv.ItemHeight & 0x7FFF) << 16)|(lv.ItemWidth & 0x7FFF)));
+            Win32Wrappers.Win32.SendMessage(lv.Handle, Win32Wrappers.Win32.CommonControlMessages.LVM_SETICONSPACING, IntPtr.Zero, (IntPtr)(((lv.ItemHeight & 0x7FFF) << 16)|(lv.ItemWidth & 0x7FFF)));
 
 
             lv.LargeImageList = GetThumbnailSize(ResMgr.ThumbnailWidth, ResMgr.ThumbnailHeight);
@@ -630,8 +630,7 @@ namespace AssistCollector
                     if (!dispThumbCreateComp) {
                         // This reads the location of the control three parents up. If the control
                         // sits in a shallower hierarchy, the exception is caught below.
-                        System.Drawing.Point pt = new Point(this.Parent.Parent.Parent.Location.X, this.Parent.Parent.Parent.Location.Y);
-                        wndThumbCreator.Location = pt;
+                        wndThumbCreator.Location = new Point(this.Parent.Parent.Parent.Location.X, this.Parent.Parent.Parent.Location.Y);
 
                         // A non-negative result is the index of an item whose thumbnail was just
                         // produced. A negative result means nothing is left to make, which marks

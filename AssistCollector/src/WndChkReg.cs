@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace AssistCollector
@@ -118,8 +117,8 @@ namespace AssistCollector
             this.lblPathNew.Text = this.newFile.Path;
             this.lblPathOld.Text = this.oldFile.Path;
 
-            this.picNew.BackgroundImage = (Image)this.newFile.GetThumbnail(this.thumbnailWidth, this.thumbnailHeight);
-            this.picOld.BackgroundImage = (Image)this.oldFile.GetThumbnail(this.thumbnailWidth, this.thumbnailHeight);
+            this.picNew.BackgroundImage = this.newFile.GetThumbnail(this.thumbnailWidth, this.thumbnailHeight);
+            this.picOld.BackgroundImage = this.oldFile.GetThumbnail(this.thumbnailWidth, this.thumbnailHeight);
 
             // The remember checkbox starts cleared on each showing, so an answer is stored only
             // when the user ticks it this time.

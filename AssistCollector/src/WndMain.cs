@@ -438,10 +438,9 @@ namespace AssistCollector
             switch (m.Msg)
             {                
                 case Win32.WM_KEYDOWN:
-                    IntPtr hwnd = m.HWnd;
                     // Under Mono dialogs and message boxes are managed forms too: their keys and
                     // wheel turns stay with them.
-                    if (!hwnd.Equals(mainHWnd) && ContainsFocus)
+                    if (!m.HWnd.Equals(mainHWnd) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(mainHWnd, m.Msg, m.WParam, m.LParam);
@@ -2570,7 +2569,7 @@ namespace AssistCollector
                             // RemoveFiles.
                             if ((result == WndChkReg.RESULT.YES) || (result == WndChkReg.RESULT.DELETE))
                             {
-                                bool delflag = (result == WndChkReg.RESULT.DELETE) ? true : false;
+                                bool delflag = (result == WndChkReg.RESULT.DELETE);
                                 int idx = ACFileInfoBindingSource.IndexOf(acFileInfo);
                                 IACView.RemoveFiles(idx, idx, delflag);
                             }
@@ -3354,8 +3353,7 @@ namespace AssistCollector
             {
                 BackgroundWorker worker = sender as BackgroundWorker;
 
-                List<FileInfo> targetFiles = new List<FileInfo>();
-                targetFiles = ACFileIO.GetFiles(ResMgr.WatchFolder);
+                List<FileInfo> targetFiles = ACFileIO.GetFiles(ResMgr.WatchFolder);
 
                 for(int i = 0 ; i < targetFiles.Count; i++)
                 {

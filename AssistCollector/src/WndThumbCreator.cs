@@ -51,8 +51,7 @@ namespace AssistCollector
                 switch (m.Msg)
                 {
                     case Win32Wrappers.Win32.WM_KEYDOWN:
-                        IntPtr targetHandle = m.HWnd;
-                        if (!targetHandle.Equals(mainHandle))
+                        if (!m.HWnd.Equals(mainHandle))
                         {
                             Win32Wrappers.Win32.PostMessage(mainHandle, m.Msg, m.WParam, m.LParam);
                             return;

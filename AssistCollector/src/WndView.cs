@@ -368,10 +368,9 @@ namespace AssistCollector
             {
                 // 通常文字
                 case WM_KEYDOWN:
-                    IntPtr msgHandle = m.HWnd;
                     // Under Mono dialogs and message boxes are managed forms too: their keys and
                     // wheel turns stay with them.
-                    if (!msgHandle.Equals(prcHandle) && ContainsFocus)
+                    if (!m.HWnd.Equals(prcHandle) && ContainsFocus)
                     {
                         IACView.Select();
                         Win32.PostMessage(prcHandle, m.Msg ,m.WParam ,m.LParam);
