@@ -492,19 +492,19 @@ namespace AssistCollector
         /// <param name="m"></param>
         private bool keyDown(Message m)
         {
-            int keyCode = m.WParam.ToInt32();
-            // Only the arrow key codes are consumed: 37 left, 38 up, 39 right, 40 down. Any other
-            // key returns false and goes on to the base control.
-            if (37 != keyCode && 38 != keyCode && 39 != keyCode && 40 != keyCode) return false;
+            Keys keyCode = (Keys)m.WParam.ToInt32();
+            // Only the arrow keys are consumed. Any other key returns false and goes on to the base
+            // control.
+            if (Keys.Left != keyCode && Keys.Up != keyCode && Keys.Right != keyCode && Keys.Down != keyCode) return false;
             if (2 > this.VirtualListSize) return true;
 
             int newIndex = -1;
             switch (keyCode)
             {
-                case 37: newIndex = this.currentFileIndex - 1; break;
-                case 38: newIndex = this.currentFileIndex - this.itemNumX; break;
-                case 39: newIndex = this.currentFileIndex + 1; break;
-                case 40: newIndex = this.currentFileIndex + this.itemNumX; break;
+                case Keys.Left: newIndex = this.currentFileIndex - 1; break;
+                case Keys.Up: newIndex = this.currentFileIndex - this.itemNumX; break;
+                case Keys.Right: newIndex = this.currentFileIndex + 1; break;
+                case Keys.Down: newIndex = this.currentFileIndex + this.itemNumX; break;
             }
 
             Keys modifier = Keys.None;

@@ -58,7 +58,7 @@ namespace Win32Wrappers
 					throw new System.ArgumentException( "ParseDisplayName error" );
 
 				// Interface id for IShellFolder, the type BindToObject fills into iFolderTarget.
-				Guid iidIShellFolder = new Guid( "000214E6-0000-0000-C000-000000000046" );
+				Guid iidIShellFolder = typeof( Win32.IShellFolder ).GUID;
 				iFolderDesktop.BindToObject( desktopPIDL, IntPtr.Zero, ref iidIShellFolder, ref iFolderTarget );
 
 				if ( iFolderTarget == null )
@@ -159,7 +159,7 @@ namespace Win32Wrappers
 				if ( pidlDesktop == IntPtr.Zero )
 					throw new System.ArgumentException( "ParseDisplayName error" );
 
-				Guid iidIShellFolder = new Guid( "000214E6-0000-0000-C000-000000000046" );
+				Guid iidIShellFolder = typeof( Win32.IShellFolder ).GUID;
 				iFolderDesktop.BindToObject( pidlDesktop, IntPtr.Zero, ref iidIShellFolder, ref iFolderTarget );
 
 				if ( iFolderTarget == null )
@@ -225,7 +225,7 @@ namespace Win32Wrappers
 			try
 			{
 				// Asks for the interface that is cast to IExtractImage below.
-				Guid refId = new System.Guid( "BB2E617C-0920-11d1-9A0B-00C04FC2D6C1" );
+				Guid refId = typeof( Win32.IExtractImage ).GUID;
 				item.GetUIObjectOf( IntPtr.Zero, 1, ref pidl, ref refId, ref pchEaten, ref unk );
 
 				extractImg = (Win32.IExtractImage)unk;
